@@ -1,0 +1,48 @@
+namespace SOFTLOCX6Lib
+{
+    using System;
+    using System.ComponentModel;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// ComSourceInterfaces names the event interface with a double-NUL terminated list. This is
+    /// what wires _DSoftlocx6Events_Event to the connection point.
+    /// </summary>
+    [ComSourceInterfaces("SOFTLOCX6Lib._DSoftlocx6Events\0\0"), ClassInterface((short) 0), Guid("0A61246C-183E-46A1-B597-81A220D8F745"), ComImport, TypeLibType((short) 0x22)]
+    public class Softlocx6Class : _DSoftlocx6, Softlocx6, _DSoftlocx6Events_Event
+    {
+        [DispId(0x1c), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void License();
+        [DispId(0x1d), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void NetworkLic();
+        /// <summary>
+        /// This declares DispId 30 in decimal, the same value as 0x1e. It sits between 0x1d and
+        /// 0x1f in the sequence.
+        /// </summary>
+        [DispId(30), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern bool Register([MarshalAs(UnmanagedType.BStr)] string UnlockCode);
+        [DispId(0x1f), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern bool Extend([MarshalAs(UnmanagedType.BStr)] string UnlockCode);
+        [DispId(0x20), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern bool Remove([MarshalAs(UnmanagedType.BStr)] string LicenseName, [MarshalAs(UnmanagedType.BStr)] string EncryptionKey);
+        [DispId(0x21), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string CreateUnlock([MarshalAs(UnmanagedType.BStr)] string serialNumber, [MarshalAs(UnmanagedType.BStr)] string key, bool Extend, int unlocklevel);
+        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x22)]
+        public virtual extern void GetLicenseDetails();
+        [DispId(0x23), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        public virtual extern string Transfer([MarshalAs(UnmanagedType.BStr)] string serialNumber);
+        [DispId(0x24), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern bool CreateNetFile([MarshalAs(UnmanagedType.BStr)] string appName, [MarshalAs(UnmanagedType.BStr)] string uncPath, int numLicenses, [MarshalAs(UnmanagedType.BStr)] string destinationPath);
+        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x25)]
+        public virtual extern void Purchase();
+        /// <summary>
+        /// This repeats the standard About Box DispId -552 from the interface, so the two must stay
+        /// in step.
+        /// </summary>
+        [DispId(-552), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void AboutBox();
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using System.Text;
+namespace ObreVia
+{
+	class FileInfoNode
+	{
+		private DateTime dt;
+		private string permissions;
+		private string owner;
+		private string group;
+		private string month;
+		private string day;
+		private string filename;
+		private string time;
+		private string date;
+		private string list;
+		private long size;
+		private int inode;
+		private int year;
+		private bool autoAppend;
+		private bool autoResume;
+		private bool isDir;
+
+		internal FileInfoNode(string theList)
+		{
+			list = theList;
+		}
+
+		internal bool Parse()
+		{
+			string[] fourth = list.Split(Convert.ToChar(" "));
+
+			// if there are 16 or more nodes lets break them up
+			if (fourth.Length >= 16)
+			{
+				string[] theParse = new string[9];
+				// grab the first eight nodes
+				for (int i = 0; i < 8; i++)
+				{
+					// Takes the next column off the front, then strips the run of spaces after it,
+					// so whatever is left after eight columns is the filename, spaces included.
+					theParse[i] = list.Substring(0, list.IndexOf(" "));
+					list = list.Remove(0, list.IndexOf(" "));
+
+					while (list.IndexOf(" ") == 0)
+						list = list.Remove(0, 1);
+				} // ends for loop
+
+				time = "";
+				permissions = theParse[0];
+
+				// Permission strings must be exactly ten characters, such as "drwxr-xr-x"; the
+				// leading "d" marks a directory.
+				if (permissions.Length != 10)
+					return false;
+
+				if (permissions.StartsWith("d"))
+					isDir = true;
+				else
+					isDir = false;
+
+				inode = Convert.ToInt32(theParse[1]);
+				owner = theParse[2];
+				group = theParse[3];
+				size = Convert.ToInt64(theParse[4]);
+				month = theParse[5];
+				day = theParse[6];
+
+				int hour = 12;
+				string min = "00";
+				string noonq = "AM";
+
+				// The eighth column holds either a year ("2004") or a time ("14:05"); a time means
+				// the current year, and hour and minute are taken from it.
+				if (theParse[7].IndexOf(":") == -1)
+				{
+					year = Convert.ToInt32(theParse[7]);
+				}
+				else
+				{
+					year = DateTime.Now.Year;
+					time = theParse[7];
+					hour = Convert.ToInt32(time.Substring(0, time.IndexOf(":")));
+					min = time.Substring(time.IndexOf(":") + 1);
+				} // ends if/else
+
+				filename = list;
+				StringBuilder sb = null;
+				sb = new StringBuilder();
+				sb.Append(month);
+				sb.Append(" ");
+				sb.Append(day);
+				sb.Append(" ");
+				sb.Append(year);
+				// Parses text such as "Mar 7 2004" with the current culture; an unrecognised month
+				// or a non-numeric column throws rather than returning false.
+				dt = DateTime.Parse(sb.ToString());
+
+				sb = new StringBuilder();
+				sb.Append(dt.Month);
+				sb.Append("/");
+				sb.Append(dt.Day);
+				sb.Append("/");
+				sb.Append(year);
+				date = sb.ToString();
+
+				// Converts to 12-hour form: 14:05 becomes 2:05 PM. A year-only entry keeps the
+				// 12:00 AM default.
+				if (hour > 12)
+				{
+					noonq = "PM";
+					hour -= 12;
+				} // ends if (hour...
+
+				sb = new StringBuilder();
+				sb.Append(date);
+				sb.Append(" ");
+				sb.Append(hour);
+				sb.Append(":");
+				sb.Append(min);
+				sb.Append(" ");
+				sb.Append(noonq);
+				date = sb.ToString();
+
+				return true;
+			} // ends if (fourth.Length)
+			else
+				return false;
+		} // ends method Parse()
+
+		// accessors
+		internal bool IsDirectory { get { return isDir; } }
+		internal string Permissions { get { return permissions; } }
+		internal string Owner { get { return owner; } }
+		internal string Group { get { return group; } }
+		internal string Date { get { return date; } }
+		internal string Filename { get { return filename; } }
+		internal long Size { get { return size; } }
+	}
+}
