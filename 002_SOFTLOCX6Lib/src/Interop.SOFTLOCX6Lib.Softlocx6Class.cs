@@ -44,5 +44,11 @@ namespace SOFTLOCX6Lib
         /// </summary>
         [DispId(-552), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void AboutBox();
+        public virtual extern event _DSoftlocx6Events_ErrorEventHandler Error;
+        public virtual extern event _DSoftlocx6Events_NetworkLicenseStatusEventHandler NetworkLicenseStatus;
+        public virtual extern event _DSoftlocx6Events_CurrentStatusEventHandler CurrentStatus;
+        public virtual extern event _DSoftlocx6Events_OnErrorEventHandler OnError;
+        public virtual extern event _DSoftlocx6Events_RegisterstatusEventHandler Registerstatus;
+        public virtual extern event _DSoftlocx6Events_DesktopStatusEventHandler DesktopStatus;
     }
 }

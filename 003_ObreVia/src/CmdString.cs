@@ -10,6 +10,9 @@ namespace ObreVia
 		public string param;
 		public FtpFunct function;
 
+		// No command sent yet.
+		internal static readonly CmdString None = new CmdString(0, FtpCmd.NULL, "");
+
 		internal CmdString(FtpFunct ftpFunct, FtpCmd ftpCmd, string parm)
 		{
 			function = ftpFunct;
