@@ -206,6 +206,7 @@ namespace ObreVia
 			int count = 0;
 			foreach (object obj in mCommandQueue) {
 				CommandQueueNode node = (CommandQueueNode)obj;
+				Console.WriteLine("{0}\t{1}\t{2}\t{3}", count, node.Command, node.Parameter, node.LocalPath);
 				count++;
 			}
 		}
@@ -339,6 +340,7 @@ namespace ObreVia
 						DeleteFile(param);
 						break;
 					case "help":
+						Console.WriteLine("{0}Commands: dir [NAME], cd NAME, pwd, cwd, mkdir NAME, rmdir NAME, del NAME, ren NAME, get NAME, send, pasv, queuesend, queueget NAME, viewqueue, removequeueitem N, startqueue, relogin, help, exit", CFTP);
 						break;
 					case "cwd":
 						Console.WriteLine(cwd);
@@ -347,6 +349,10 @@ namespace ObreVia
 						ShowDir(param);
 						break;
 					case "relogin":
+						Console.Write("{0}User: ", CFTP);
+						userName = Console.ReadLine();
+						Console.Write("{0}Password: ", CFTP);
+						passWord = Console.ReadLine();
 						Login();
 						return;
 					case "ren":
@@ -392,7 +398,7 @@ namespace ObreVia
 			while(theFile.StartsWith(" ")) theFile = theFile.Remove(0,1);
 			//set Filename;
 			filename = theFile;
-			
+			rDir = new StringBuilder();
 			SendFtpCmd(FtpCmd.TYPE, "A", FtpFunct.ShowDir);
 			ProcessFtpRply(CmdCtrlRecvCmd());
 			dirListing = new ArrayList();
@@ -403,6 +409,7 @@ namespace ObreVia
 				FileInfoNode node = new FileInfoNode(tmp.ReadLine());
 				if (node.Parse() == true) {
 					dirListing.Add(node);
+					if (!hidden) Console.WriteLine("{0}\t{1}\t{2}", node.Date, node.IsDirectory ? "<DIR>" : node.Size.ToString(), node.Filename);
 				}
 			}
 		}
@@ -538,12 +545,12 @@ namespace ObreVia
 						case 'a':
 							return;
 						case 'o':
-							ioStream = new FileStream(filename, FileMode.Open);
+							ioStream = new FileStream(fd.FileName, FileMode.Open);
 							SendFtpCmd(FtpCmd.TYPE, "I", FtpFunct.SendFile);
 							ProcessFtpRply(CmdCtrlRecvCmd());
 							return;
 						case 'r':
-							ioStream = new FileStream(filename, FileMode.Open);
+							ioStream = new FileStream(fd.FileName, FileMode.Open);
 							// Starts sending at the remote size so the server's partial copy is
 							// extended.
 							ioStream.Position = nfo.Size;
@@ -554,7 +561,7 @@ namespace ObreVia
 					}
 				}
 			}
-			ioStream = new FileStream(filename, FileMode.Open);
+			ioStream = new FileStream(fd.FileName, FileMode.Open);
 			SendFtpCmd(FtpCmd.TYPE, "I", FtpFunct.SendFile);
 			ProcessFtpRply(CmdCtrlRecvCmd());
 		}
@@ -606,6 +613,7 @@ namespace ObreVia
 		}
 
 		private void DisplayReply(string text) {
+			if (!hidden) Console.Write("{0}{1}", REPLY, text);
 		}
 		private string GetReplyCode(string message) {
 			return message.Substring(0, 4);
@@ -808,33 +816,17 @@ namespace ObreVia
 							}
 						break;
 						case '2':
-							switch(rcode[2]) {
-								case '0':
-								break;
-								case '5':
-									// A 125 reply means the data connection is already open, so
-									// the transfer starts at once without an accept.
-									switch(lastCmdSent.cmd) {
-										case FtpCmd.LIST:
-											rDir = new StringBuilder(DataCtrlRecvList());
-											ProcessFtpRply(CmdCtrlRecvCmd());
-											break;
-										case FtpCmd.APPE:
-											DataCtrlSendBin();
-											ProcessFtpRply(CmdCtrlRecvCmd());
-											break;
-									}
-								break;
-							}
-						break;
 						case '5':
-							switch(rcode[2]) {
-								case '0':
+							// 125 (data connection already open) and 150 (about to open) start the
+							// transfer alike.
+							switch(code) {
+								case "125 ":
+								case "150 ":
 									switch(lastCmdSent.cmd) {
 										case FtpCmd.LIST:
-											// In active mode the server connects back to us after
-											// 150, so the listening socket must accept before any
-											// data is read.
+											// In active mode the server connects back to us before
+											// 125 or 150, so the listening socket must accept before
+											// any data is read.
 											if (!pasvMode) AcceptDataConn();
 											rDir = new StringBuilder(DataCtrlRecvList());
 											ProcessFtpRply(CmdCtrlRecvCmd());
@@ -1038,7 +1030,7 @@ namespace ObreVia
 									switch(lastCmdSent.function) {
 										case FtpFunct.ShowDir:
 											CreatePasvConn(CreatePasvParam(msg));
-											SendFtpCmd(FtpCmd.LIST, "", lastCmdSent.function);
+											SendFtpCmd(FtpCmd.LIST, filename, lastCmdSent.function);
 											ProcessFtpRply(CmdCtrlRecvCmd());
 											break;
 										case FtpFunct.GetFile:
