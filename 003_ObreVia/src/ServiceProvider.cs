@@ -214,7 +214,7 @@ public string GetContentFromStream(Stream fileStream)
 				foreach(string s in fName)
 				{
 					//get the File name from the absolute path
-					sFoundName = s.Remove(0, (s.LastIndexOf("\\") + 1));
+					sFoundName = s.Remove(0, (s.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
 					sCSFoundName = "";
 					//Length of found file is greater than that of the seach name
 					if (sFoundName.Length > sName.Length)
