@@ -24,6 +24,7 @@ namespace TidyCOM
 		const string Lib = "libtidy.so.5deb1";
 		[DllImport(Lib)] static extern IntPtr tidyCreate();
 		[DllImport(Lib)] static extern void tidyRelease(IntPtr doc);
+		[DllImport(Lib)] static extern IntPtr tidySetErrorFile(IntPtr doc, string path);
 		[DllImport(Lib)] static extern int tidyOptParseValue(IntPtr doc, string name, string value);
 		[DllImport(Lib)] static extern int tidyParseString(IntPtr doc, byte[] content);
 		[DllImport(Lib)] static extern int tidyCleanAndRepair(IntPtr doc);
@@ -39,6 +40,8 @@ namespace TidyCOM
 			IntPtr doc = tidyCreate();
 			try
 			{
+				// Tidy's report goes nowhere, as a component's would.
+				tidySetErrorFile(doc, "/dev/null");
 				Set(doc, "doctype", Options.Doctype);
 				Set(doc, "clean", YesNo(Options.Clean));
 				Set(doc, "quote-ampersand", YesNo(Options.QuoteAmpersand));
