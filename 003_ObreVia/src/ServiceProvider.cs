@@ -39,9 +39,11 @@ namespace ObreVia
 		{
 			StringBuilder Conts = new StringBuilder();
 			Conts.Length = 0;
-			// Rewinds the underlying stream so reading starts at the beginning even if it was
-			// partly read; the reader, and so the stream, is closed afterwards.
+			// Rewinds the underlying stream and drops what the reader had buffered, so reading
+			// starts at the beginning even if it was partly read; the reader, and so the stream,
+			// is closed afterwards.
 			sr.BaseStream.Seek(0, SeekOrigin.Begin);			
+			sr.DiscardBufferedData();
 			StringBuilder line = null; 
 			
 			while(sr.Peek() > -1)
