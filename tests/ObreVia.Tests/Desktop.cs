@@ -1,0 +1,61 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+// Windows on the X display are answered as a person would; one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Desktop
+{
+	public static string NewFolder()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		return folder;
+	}
+
+	/// <summary>
+	/// Waits for the window, types text (if any) in place of what its focused box holds, presses
+	/// Return, and waits for the window to close, confirming a Save box that asks to overwrite.
+	/// </summary>
+	public static void Answer(string windowName, string text)
+	{
+		string window = "";
+		for (int i = 0; window == "" && i < 300; i++, Thread.Sleep(100))
+			window = Xdotool("search --onlyvisible --name \"^" + windowName + "$\"");
+		Assert.True(window != "", "no window " + windowName);
+		window = window.Split('\n')[0];
+		if (text != null)
+		{
+			Press(window, "ctrl+a");
+			Xdotool("type --window " + window + " \"" + text + "\"");
+		}
+		Press(window, "Return");
+		for (int i = 0; Xdotool("search --onlyvisible --name \"^" + windowName + "$\"") != "" && i < 100; i++, Thread.Sleep(100))
+		{
+			string confirm = Xdotool("search --onlyvisible --name \"^Save$\"");
+			if (confirm != "")
+				Press(confirm.Split('\n')[0], "Return");
+		}
+	}
+
+	static void Press(string window, string key)
+	{
+		Xdotool("windowfocus --sync " + window);
+		Thread.Sleep(300);
+		Xdotool("key --window " + window + " " + key);
+	}
+
+	static string Xdotool(string arguments)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+		using (Process process = Process.Start(start))
+		{
+			string output = process.StandardOutput.ReadToEnd().Trim();
+			process.WaitForExit();
+			return output;
+		}
+	}
+}
