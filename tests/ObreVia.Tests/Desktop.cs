@@ -24,7 +24,7 @@ static class Desktop
 	{
 		string window = "";
 		for (int i = 0; window == "" && i < 300; i++, Thread.Sleep(100))
-			window = Xdotool("search --onlyvisible --name \"^" + windowName + "$\"");
+			window = Toplevel(windowName);
 		Assert.True(window != "", "no window " + windowName);
 		window = window.Split('\n')[0];
 		if (text != null)
@@ -33,12 +33,18 @@ static class Desktop
 			Xdotool("type --window " + window + " \"" + text + "\"");
 		}
 		Press(window, "Return");
-		for (int i = 0; Xdotool("search --onlyvisible --name \"^" + windowName + "$\"") != "" && i < 100; i++, Thread.Sleep(100))
+		for (int i = 0; Array.IndexOf(Toplevel(windowName).Split('\n'), window) >= 0 && i < 100; i++, Thread.Sleep(100))
 		{
-			string confirm = Xdotool("search --onlyvisible --name \"^Save$\"");
+			string confirm = Toplevel("Save");
 			if (confirm != "")
 				Press(confirm.Split('\n')[0], "Return");
 		}
+	}
+
+	// Top-level windows only: the controls inside a window are X windows too, named by their text.
+	static string Toplevel(string name)
+	{
+		return Xdotool("search --onlyvisible --maxdepth 1 --name \"^" + name + "$\"");
 	}
 
 	static void Press(string window, string key)
