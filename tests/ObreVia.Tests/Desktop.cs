@@ -19,26 +19,35 @@ static class Desktop
 	/// <summary>
 	/// Waits for the window, types text (if any) in place of what its focused box holds, presses
 	/// Return, and waits for the window to close, confirming a Save box that asks to overwrite.
+	/// Keys typed while the window is still busy can be lost: then it types again, as a person would.
+	/// False when no such window came up.
 	/// </summary>
-	public static void Answer(string windowName, string text)
+	public static bool Answer(string windowName, string text)
 	{
 		string window = "";
 		for (int i = 0; window == "" && i < 300; i++, Thread.Sleep(100))
 			window = Toplevel(windowName);
-		Assert.True(window != "", "no window " + windowName);
+		if (window == "")
+			return false;
 		window = window.Split('\n')[0];
-		if (text != null)
+		for (int attempt = 0; attempt < 3; attempt++)
 		{
-			Press(window, "ctrl+a");
-			Xdotool("type --window " + window + " \"" + text + "\"");
+			if (text != null)
+			{
+				Press(window, "ctrl+a");
+				Xdotool("type --window " + window + " \"" + text + "\"");
+			}
+			Press(window, "Return");
+			for (int i = 0; i < 50; i++, Thread.Sleep(100))
+			{
+				if (Array.IndexOf(Toplevel(windowName).Split('\n'), window) < 0)
+					return true;
+				string confirm = Toplevel("Save");
+				if (confirm != "")
+					Press(confirm.Split('\n')[0], "Return");
+			}
 		}
-		Press(window, "Return");
-		for (int i = 0; Array.IndexOf(Toplevel(windowName).Split('\n'), window) >= 0 && i < 100; i++, Thread.Sleep(100))
-		{
-			string confirm = Toplevel("Save");
-			if (confirm != "")
-				Press(confirm.Split('\n')[0], "Return");
-		}
+		return true;
 	}
 
 	// Top-level windows only: the controls inside a window are X windows too, named by their text.

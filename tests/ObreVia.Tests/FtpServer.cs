@@ -48,18 +48,20 @@ sealed class FtpServer : IDisposable
 	public string RunAs(string password, string input, params string[] dialogPaths)
 	{
 		string exe = typeof(MivaNorFTPTransfer).Assembly.Location;
-		ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" 127.0.0.1 " + Port + " user " + password) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+		ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\" 127.0.0.1 " + Port + " user " + password) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 		using (Process process = Process.Start(start))
 		{
 			var output = process.StandardOutput.ReadToEndAsync();
+			var errors = process.StandardError.ReadToEndAsync();
 			process.StandardInput.Write(input);
 			process.StandardInput.Flush();
+			bool answered = true;
 			foreach (string path in dialogPaths)
-				Desktop.Answer("(Open|Save As)", path);
-			bool ended = process.WaitForExit(60000);
-			if (!ended)
+				answered = answered && Desktop.Answer("(Open|Save As)", path);
+			bool ended = answered && process.WaitForExit(60000);
+			if (!ended && !process.HasExited)
 				process.Kill();
-			Assert.True(ended, "ObreVia did not end: " + output.Result);
+			Assert.True(ended, (answered ? "ObreVia did not end: " : "No file dialog came up: ") + output.Result + errors.Result);
 			Assert.Equal(0, process.ExitCode);
 			return output.Result;
 		}

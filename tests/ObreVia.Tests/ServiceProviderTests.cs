@@ -26,9 +26,9 @@ public class ServiceProviderTests
 	[Fact]
 	public void ConvertHTMLToXMLOfAMissingFileWarnsAndGivesNothing()
 	{
-		Task answer = Task.Run(() => Desktop.Answer("Message", null));
+		Task<bool> answer = Task.Run(() => Desktop.Answer("Message", null));
 		Assert.Equal("", provider.ConvertHTMLToXML(Path.Combine(folder, "missing.html")));
-		answer.Wait();
+		Assert.True(answer.Result, "no warning box");
 	}
 
 	[Fact]
