@@ -824,9 +824,9 @@ namespace ObreVia
 								case "150 ":
 									switch(lastCmdSent.cmd) {
 										case FtpCmd.LIST:
-											// In active mode the server connects back to us before
-											// 125 or 150, so the listening socket must accept before
-											// any data is read.
+											// In active mode the server connects back to us (already
+											// for 125, next for 150), so the listening socket must
+											// accept before any data is read.
 											if (!pasvMode) AcceptDataConn();
 											rDir = new StringBuilder(DataCtrlRecvList());
 											ProcessFtpRply(CmdCtrlRecvCmd());
