@@ -10,7 +10,6 @@ namespace AxSOFTLOCX6Lib
 	[AxHost.Clsid("{0a61246c-183e-46a1-b597-81a220d8f745}")]
 	public class AxSoftlocx6 : AxHost
 	{
-		private AxSoftlocx6EventMulticaster eventMulticaster;
 		private AxHost.ConnectionPointCookie cookie;
 
 		public AxSoftlocx6() : base("0a61246c-183e-46a1-b597-81a220d8f745")
@@ -28,8 +27,7 @@ namespace AxSOFTLOCX6Lib
 		{
 			try
 			{
-				this.eventMulticaster = new AxSoftlocx6EventMulticaster(this);
-				this.cookie = new AxHost.ConnectionPointCookie(this.GetOcx(), this.eventMulticaster, typeof(SOFTLOCX6Lib._DSoftlocx6Events));
+				this.cookie = new AxHost.ConnectionPointCookie(this.GetOcx(), new AxSoftlocx6EventMulticaster(this), typeof(SOFTLOCX6Lib._DSoftlocx6Events));
 			}
 			catch (Exception)
 			{

@@ -1,6 +1,5 @@
 namespace SOFTLOCX6Lib
 {
-    using System;
     using System.Threading;
 
     internal sealed partial class _DSoftlocx6Events_EventProvider
