@@ -321,7 +321,7 @@ public string GetContentFromStream(Stream fileStream)
 						{
 							if (nType == XmlNodeType.Text  )
 							{
-								theValue1.Trim();
+								theValue1 = theValue1.Trim();
 								sbTabs.Append(theValue1);
 							}
 						}

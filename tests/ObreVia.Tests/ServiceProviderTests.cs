@@ -35,7 +35,7 @@ public class ServiceProviderTests
 	public void FormatXMLDOMIndentsOneTabPerLevel()
 	{
 		XmlDocument document = new XmlDocument();
-		document.LoadXml("<a x=\"1\"><b>text</b><!--note--><c><d/></c><![CDATA[1<2]]></a>");
+		document.LoadXml("<a x=\"1\"><b> text\n</b><!--note--><c><d/></c><![CDATA[1<2]]></a>");
 		StringWriter writer = new StringWriter();
 		provider.FormatXMLDOM(document, 0, false, ref writer);
 		Assert.Equal("<a x=\"1\">\n\t<b>text\n\t</b>\n\t<!--note-->\n\n\t<c>\n\t\t<d></d>\n\t</c>\n\t<![CDATA[1<2]]>\n\n</a>\n\n", writer.ToString().Replace("\r", ""));
