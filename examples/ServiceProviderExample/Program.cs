@@ -13,7 +13,11 @@ class Program
 		XmlDocument document = new XmlDocument();
 		// There is no network for the DTD.
 		document.XmlResolver = null;
-		document.LoadXml(provider.ConvertHTMLToXML(args[0]));
+		string xhtml = provider.ConvertHTMLToXML(args[0]);
+		// ConvertHTMLToXML has shown its warning.
+		if (xhtml == "")
+			return;
+		document.LoadXml(xhtml);
 		StringWriter writer = new StringWriter();
 		provider.FormatXMLDOM(document, 0, false, ref writer);
 		string name = provider.GetNextOrderFileName(args[1], "xml", "Order.xml");
