@@ -15,7 +15,9 @@ namespace ObreVia
 			replyCmd = new StringBuilder();
 			dirListing = new ArrayList();
 			ctrlConn = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			ctrlConn.Connect(server, port);
+			try {
+				ctrlConn.Connect(server, port);
+			} catch (SocketException) { }
 			if (!CmdCtrlConnect() || !GetWelcomeMsg()) {
 				Console.WriteLine("{0}No FTP server at {1}:{2}", ERROR, server, port);
 				CloseFTPConnection();

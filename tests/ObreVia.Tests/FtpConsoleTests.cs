@@ -96,4 +96,12 @@ public class FtpConsoleTests
 		using (FtpServer ftp = new FtpServer())
 			Assert.EndsWith("REPLY: 221 Goodbye.\r\n", ftp.Run("exit\n"));
 	}
+
+	[Fact]
+	public void NoServerOnThePortIsSaidWithoutAStackTrace()
+	{
+		FtpServer ftp = new FtpServer();
+		ftp.Dispose();
+		Assert.Contains("No FTP server at 127.0.0.1:" + ftp.Port, ftp.Run(""));
+	}
 }
