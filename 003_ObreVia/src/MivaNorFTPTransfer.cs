@@ -259,7 +259,7 @@ namespace ObreVia
 						OpenFileDialog ofd = new OpenFileDialog();
 						ofd.Filter = "All files (*.*)|*.*";
 						ofd.DefaultExt = "*";
-						ofd.ShowDialog();
+						if (ofd.ShowDialog() != DialogResult.OK) break;
 						FileInfo fInfo = new FileInfo(ofd.FileName);
 						if (EnqueueTxCommand(QueueCmd.SendFile, fInfo.Name, ofd.FileName)) {
 							Console.WriteLine("{0}Command queued", CFTP);
@@ -279,7 +279,7 @@ namespace ObreVia
 						sfd.Filter = "All files (*.*)|*.*";
 						sfd.DefaultExt = "*";
 						sfd.FileName = remoteName;
-						sfd.ShowDialog();
+						if (sfd.ShowDialog() != DialogResult.OK) break;
 						if (EnqueueTxCommand(QueueCmd.GetFile, param, sfd.FileName)) {
 							Console.WriteLine("{0}Command queued", CFTP);
 						} else {
@@ -450,7 +450,7 @@ namespace ObreVia
 				fd.FileName = file;
 				fd.Filter = "All files (*.*)|*.*";
 				fd.DefaultExt = "*";
-				fd.ShowDialog();
+				if (fd.ShowDialog() != DialogResult.OK) return;
 				file = fd.FileName;  //Full Path + Name
 			} else {
 				// SaveToFolder is joined without a separator, so it must already end with a path
@@ -531,7 +531,7 @@ namespace ObreVia
 			OpenFileDialog fd = new OpenFileDialog();
 			fd.Filter = "All files (*.*)|*.*";
 			fd.DefaultExt = "*";
-			fd.ShowDialog();
+			if (fd.ShowDialog() != DialogResult.OK) return;
 			FileInfo info = new FileInfo(fd.FileName);
 			if (!info.Exists) return;
 			bool bExists = false;
@@ -548,6 +548,7 @@ namespace ObreVia
 							ioStream = new FileStream(fd.FileName, FileMode.Open);
 							SendFtpCmd(FtpCmd.TYPE, "I", FtpFunct.SendFile);
 							ProcessFtpRply(CmdCtrlRecvCmd());
+							ioStream.Close();
 							return;
 						case 'r':
 							ioStream = new FileStream(fd.FileName, FileMode.Open);
@@ -556,6 +557,7 @@ namespace ObreVia
 							ioStream.Position = nfo.Size;
 							SendFtpCmd(FtpCmd.TYPE, "I", FtpFunct.AppendSendFile);
 							ProcessFtpRply(CmdCtrlRecvCmd());
+							ioStream.Close();
 							if (canAppend) return;
 							break;
 					}
@@ -564,6 +566,7 @@ namespace ObreVia
 			ioStream = new FileStream(fd.FileName, FileMode.Open);
 			SendFtpCmd(FtpCmd.TYPE, "I", FtpFunct.SendFile);
 			ProcessFtpRply(CmdCtrlRecvCmd());
+			ioStream.Close();
 		}
 		
 		private void ChangeDir(string dir) {
@@ -627,11 +630,11 @@ namespace ObreVia
 			int index = replyCmd.ToString().IndexOf("\r\n");
 			byte[] rawMsg = null;
 			int msgSize = 0;
-			// Receive returning 0 when the peer closes would leave this loop waiting, since no
-			// CRLF can arrive.
+			// Receive returns 0 when the peer has closed; no CRLF can arrive then, so that throws.
 			while (index < 0) {
 				rawMsg = new byte[recvBufferSize];
 				msgSize = ctrlConn.Receive(rawMsg, 0, recvBufferSize, 0);
+				if (msgSize == 0) throw new SocketException((int)SocketError.ConnectionReset);
 				msg = Encoding.ASCII.GetString(rawMsg, 0, msgSize);
 				replyCmd.Append(msg);
 				index = replyCmd.ToString().IndexOf("\r\n");
@@ -1200,6 +1203,10 @@ namespace ObreVia
 													SendFtpCmd(FtpCmd.RETR, filename, lastCmdSent.function);
 													ProcessFtpRply(CmdCtrlRecvCmd());
 													break;
+												case FtpFunct.CommandQueue:
+													SendFtpCmd(FtpCmd.RETR, currentQueueNode.Parameter, lastCmdSent.function);
+													ProcessFtpRply(CmdCtrlRecvCmd());
+													break;
 											}
 										break;
 										case FtpCmd.RNFR:
@@ -1361,9 +1368,9 @@ namespace ObreVia
 		}
 		private void SpawnDataConn() {
 			IPHostEntry ipHost = Dns.Resolve(Dns.GetHostName());
-			// Binds to port 0, so the system picks a free port, which CreatePortParam then reports
-			// to the server.
-			IPEndPoint epHost = new IPEndPoint(ipHost.AddressList[0], 0);
+			// Binds the first IPv4 address to port 0, so the system picks a free port, which
+			// CreatePortParam then reports to the server.
+			IPEndPoint epHost = new IPEndPoint(Array.Find(ipHost.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork), 0);
 			dataConn = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			dataConn.Bind(epHost);
 			dataConn.Listen(5);
@@ -1404,12 +1411,12 @@ namespace ObreVia
 			//w,x,y,z,a,b
 			string ip = Dns.GetHostName();  //full qualified host name
 			IPHostEntry ipHost = Dns.GetHostByName(ip);  //IP address
-			ip = ipHost.AddressList[0].ToString();
+			ip = Array.Find(ipHost.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork).ToString();
 			int i = 0;
 			System.Collections.IEnumerator charsInIP = ip.GetEnumerator();
 			string[] ipSegments = new string[4];
-			// Walks the dotted address one character at a time into four segments; this only
-			// produces a valid PORT argument when the first local address is IPv4.
+			// Walks the dotted IPv4 address, the same one SpawnDataConn listens on, one character
+			// at a time into four segments.
 			for (; i < 4; i++) {
 				charsInIP.MoveNext();
 				while (charsInIP.Current.ToString() != ".") {

@@ -18,11 +18,12 @@ static class Desktop
 
 	/// <summary>
 	/// Waits for the window, types text (if any) in place of what its focused box holds, presses
-	/// Return, and waits for the window to close, confirming a Save box that asks to overwrite.
+	/// the key (Return, or Escape to cancel), and waits for the window to close, confirming a Save
+	/// box that asks to overwrite.
 	/// Keys typed while the window is still busy can be lost: then it types again, as a person would.
 	/// False when no such window came up.
 	/// </summary>
-	public static bool Answer(string windowName, string text)
+	public static bool Answer(string windowName, string text, string key = "Return")
 	{
 		string window = "";
 		for (int i = 0; window == "" && i < 300; i++, Thread.Sleep(100))
@@ -37,7 +38,7 @@ static class Desktop
 				Press(window, "ctrl+a");
 				Xdotool("type --window " + window + " \"" + text + "\"");
 			}
-			Press(window, "Return");
+			Press(window, key);
 			for (int i = 0; i < 50; i++, Thread.Sleep(100))
 			{
 				if (Array.IndexOf(Toplevel(windowName).Split('\n'), window) < 0)

@@ -42,8 +42,8 @@ sealed class FtpServer : IDisposable
 	}
 
 	/// <summary>
-	/// Types the input into ObreVia.exe, answers its file dialogs with the paths given, in turn,
-	/// and returns what it wrote once it has ended by itself.
+	/// Types the input into ObreVia.exe, answers its file dialogs with the paths given, in turn
+	/// (null cancels one), and returns what it wrote once it has ended by itself.
 	/// </summary>
 	public string RunAs(string password, string input, params string[] dialogPaths)
 	{
@@ -57,7 +57,7 @@ sealed class FtpServer : IDisposable
 			process.StandardInput.Flush();
 			bool answered = true;
 			foreach (string path in dialogPaths)
-				answered = answered && Desktop.Answer("(Open|Save As)", path);
+				answered = answered && Desktop.Answer("(Open|Save As)", path, path == null ? "Escape" : "Return");
 			bool ended = answered && process.WaitForExit(60000);
 			if (!ended && !process.HasExited)
 				process.Kill();

@@ -43,6 +43,18 @@ public class FtpTransferTests
 	}
 
 	[Fact]
+	public void CancelledDialogsTransferAndQueueNothing()
+	{
+		using (FtpServer ftp = new FtpServer())
+		{
+			File.WriteAllBytes(Path.Combine(ftp.Root, "cancelled.bin"), Content(100, 12));
+			string output = ftp.Run("send\nqueuesend\nget cancelled.bin\nqueueget cancelled.bin\nviewqueue\nexit\n", null, null, null, null);
+			Assert.DoesNotContain("\n0\t", output);
+			Assert.False(File.Exists("cancelled.bin"));
+		}
+	}
+
+	[Fact]
 	public void QueuedTransfersAreListedRemovedAndRun()
 	{
 		using (FtpServer ftp = new FtpServer())
