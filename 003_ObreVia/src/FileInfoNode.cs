@@ -28,10 +28,10 @@ namespace ObreVia
 
 		internal bool Parse()
 		{
-			string[] fourth = list.Split(Convert.ToChar(" "));
+			string[] fourth = list.Split(new char[] { Convert.ToChar(" ") }, StringSplitOptions.RemoveEmptyEntries);
 
-			// if there are 16 or more nodes lets break them up
-			if (fourth.Length >= 16)
+			// if there are 9 or more columns lets break them up
+			if (fourth.Length >= 9)
 			{
 				string[] theParse = new string[9];
 				// grab the first eight nodes
@@ -66,12 +66,13 @@ namespace ObreVia
 				month = theParse[5];
 				day = theParse[6];
 
-				int hour = 12;
+				int hour = 0;
 				string min = "00";
 				string noonq = "AM";
 
 				// The eighth column holds either a year ("2004") or a time ("14:05"); a time means
-				// the current year, and hour and minute are taken from it.
+				// the current year, or the year before for a date ahead of today, and hour and
+				// minute are taken from it.
 				if (theParse[7].IndexOf(":") == -1)
 				{
 					year = Convert.ToInt32(theParse[7]);
@@ -92,9 +93,17 @@ namespace ObreVia
 				sb.Append(day);
 				sb.Append(" ");
 				sb.Append(year);
-				// Parses text such as "Mar 7 2004" with the current culture; an unrecognised month
-				// or a non-numeric column throws rather than returning false.
-				dt = DateTime.Parse(sb.ToString());
+				// Parses text such as "Mar 7 2004" with the invariant culture, since listings name
+				// months in English; an unrecognised month or a non-numeric column throws rather
+				// than returning false.
+				dt = DateTime.Parse(sb.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+				// A time is shown for the last six months, so a date more than a day ahead is last
+				// year's (a December file listed in January).
+				if (time.Length > 0 && dt > DateTime.Now.AddDays(1))
+				{
+					year--;
+					dt = dt.AddYears(-1);
+				}
 
 				sb = new StringBuilder();
 				sb.Append(dt.Month);
@@ -104,13 +113,15 @@ namespace ObreVia
 				sb.Append(year);
 				date = sb.ToString();
 
-				// Converts to 12-hour form: 14:05 becomes 2:05 PM. A year-only entry keeps the
-				// 12:00 AM default.
-				if (hour > 12)
+				// Converts to 12-hour form: 14:05 becomes 2:05 PM, 12:30 becomes 12:30 PM and
+				// 00:15 becomes 12:15 AM. A year-only entry keeps the 12:00 AM default.
+				if (hour >= 12)
 				{
 					noonq = "PM";
 					hour -= 12;
 				} // ends if (hour...
+				if (hour == 0)
+					hour = 12;
 
 				sb = new StringBuilder();
 				sb.Append(date);

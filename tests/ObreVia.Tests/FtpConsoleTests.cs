@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -10,10 +11,14 @@ public class FtpConsoleTests
 		{
 			File.WriteAllText(Path.Combine(ftp.Root, "a.txt"), "hello");
 			Directory.CreateDirectory(Path.Combine(ftp.Root, "sub"));
+			// An owner and group of eight characters and a seven-digit size leave little padding.
+			File.WriteAllBytes(Path.Combine(ftp.Root, "big.bin"), new byte[1000000]);
+			Process.Start("chown", "10000000:10000000 " + Path.Combine(ftp.Root, "big.bin")).WaitForExit();
 			string output = ftp.Run("dir\nexit\n");
 			Assert.Contains("REPLY: 230 ", output);
 			Assert.Matches(@"\n\d+/\d+/\d{4} \d+:\d\d [AP]M\t5\ta\.txt\r?\n", output);
 			Assert.Matches(@"\n\d+/\d+/\d{4} \d+:\d\d [AP]M\t<DIR>\tsub\r?\n", output);
+			Assert.Matches(@"\n\d+/\d+/\d{4} \d+:\d\d [AP]M\t1000000\tbig\.bin\r?\n", output);
 		}
 	}
 
