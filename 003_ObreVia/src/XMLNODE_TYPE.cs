@@ -4,10 +4,7 @@ namespace ObreVia
 	{
 		Element = 0,
 		Attribute = 1,
-		/// <summary>
-		/// SimpleType and ComplexType share the value 2, so they compare equal.
-		/// </summary>
 		SimpleType = 2,
-		ComplexType = 2
+		ComplexType = 3
 	}
 }
