@@ -40,11 +40,16 @@ namespace SOFTLOCX6Lib
             remove { this.remove_DesktopStatus(value); }
         }
 
+        ~_DSoftlocx6Events_EventProvider()
+        {
+            this.Cleanup();
+        }
+
         /// <summary>
         /// Unadvises every sink helper still in the list and drops the connection point, so the
         /// control calls none of them again.
         /// </summary>
-        public void Finalize()
+        private void Cleanup()
         {
             Monitor.Enter(this);
             try

@@ -180,7 +180,8 @@ namespace SOFTLOCX6Lib
             Monitor.Enter(this);
             try
             {
-                int count = this.m_aEventSinkHelpers.Count;
+                // The list is null before the first add and after the last remove: nothing to do.
+                int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                 // The loop bound is the count taken before any removal. This holds because the
                 // loop breaks as soon as it removes an item.
                 for (int i = 0; i < count; i++)
@@ -216,7 +217,7 @@ namespace SOFTLOCX6Lib
             Monitor.Enter(this);
             try
             {
-                int count = this.m_aEventSinkHelpers.Count;
+                int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                 for (int i = 0; i < count; i++)
                 {
                     _DSoftlocx6Events_SinkHelper helper = (_DSoftlocx6Events_SinkHelper) this.m_aEventSinkHelpers[i];
@@ -244,7 +245,7 @@ namespace SOFTLOCX6Lib
             Monitor.Enter(this);
             try
             {
-                int count = this.m_aEventSinkHelpers.Count;
+                int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                 for (int i = 0; i < count; i++)
                 {
                     _DSoftlocx6Events_SinkHelper helper = (_DSoftlocx6Events_SinkHelper) this.m_aEventSinkHelpers[i];
@@ -272,7 +273,7 @@ namespace SOFTLOCX6Lib
             Monitor.Enter(this);
             try
             {
-                int count = this.m_aEventSinkHelpers.Count;
+                int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                 for (int i = 0; i < count; i++)
                 {
                     _DSoftlocx6Events_SinkHelper helper = (_DSoftlocx6Events_SinkHelper) this.m_aEventSinkHelpers[i];
@@ -300,7 +301,7 @@ namespace SOFTLOCX6Lib
             Monitor.Enter(this);
             try
             {
-                int count = this.m_aEventSinkHelpers.Count;
+                int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                 for (int i = 0; i < count; i++)
                 {
                     _DSoftlocx6Events_SinkHelper helper = (_DSoftlocx6Events_SinkHelper) this.m_aEventSinkHelpers[i];
@@ -328,7 +329,7 @@ namespace SOFTLOCX6Lib
             Monitor.Enter(this);
             try
             {
-                int count = this.m_aEventSinkHelpers.Count;
+                int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                 for (int i = 0; i < count; i++)
                 {
                     _DSoftlocx6Events_SinkHelper helper = (_DSoftlocx6Events_SinkHelper) this.m_aEventSinkHelpers[i];
@@ -353,7 +354,7 @@ namespace SOFTLOCX6Lib
 
         public void Dispose()
         {
-            this.Finalize();
+            this.Cleanup();
             // This stops the runtime from also running the finalizer once the explicit cleanup
             // above has run.
             GC.SuppressFinalize(this);

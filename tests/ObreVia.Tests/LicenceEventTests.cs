@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using AxSOFTLOCX6Lib;
 using Softlocx6StandIn;
@@ -79,6 +80,23 @@ public class LicenceEventTests
 		((IDisposable)events).Dispose();
 		RaiseRegisterstatus();
 		control.Raise(sink => sink.OnError(1, "x"));
+		Assert.Equal(0, calls);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	void AddToAProviderLeftUndisposed(Interop._DSoftlocx6Events_RegisterstatusEventHandler handler)
+	{
+		NewProvider().Registerstatus += handler;
+	}
+
+	[Fact]
+	public void CollectedProviderUnadvisesItsSinks()
+	{
+		int calls = 0;
+		AddToAProviderLeftUndisposed(delegate(ref string status, int level) { calls++; });
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+		RaiseRegisterstatus();
 		Assert.Equal(0, calls);
 	}
 
