@@ -1415,8 +1415,7 @@ namespace ObreVia
 			int i = 0;
 			System.Collections.IEnumerator charsInIP = ip.GetEnumerator();
 			string[] ipSegments = new string[4];
-			// Walks the dotted IPv4 address, the same one SpawnDataConn listens on, one character
-			// at a time into four segments.
+			// Walks the dotted IPv4 address one character at a time into four segments.
 			for (; i < 4; i++) {
 				charsInIP.MoveNext();
 				while (charsInIP.Current.ToString() != ".") {
