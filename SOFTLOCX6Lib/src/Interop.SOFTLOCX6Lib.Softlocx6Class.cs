@@ -9,18 +9,14 @@ namespace SOFTLOCX6Lib
     /// ComSourceInterfaces names the event interface with a double-NUL terminated list. This is
     /// what wires _DSoftlocx6Events_Event to the connection point.
     /// </summary>
-    [ComSourceInterfaces("SOFTLOCX6Lib._DSoftlocx6Events\0\0"), ClassInterface((short) 0), Guid("0A61246C-183E-46A1-B597-81A220D8F745"), ComImport, TypeLibType((short) 0x22)]
+    [ComSourceInterfaces("SOFTLOCX6Lib._DSoftlocx6Events\0\0"), ClassInterface(ClassInterfaceType.None), Guid("0A61246C-183E-46A1-B597-81A220D8F745"), ComImport, TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]
     public class Softlocx6Class : _DSoftlocx6, Softlocx6, _DSoftlocx6Events_Event
     {
         [DispId(0x1c), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void License();
         [DispId(0x1d), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void NetworkLic();
-        /// <summary>
-        /// This declares DispId 30 in decimal, the same value as 0x1e. It sits between 0x1d and
-        /// 0x1f in the sequence.
-        /// </summary>
-        [DispId(30), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [DispId(0x1e), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern bool Register([MarshalAs(UnmanagedType.BStr)] string UnlockCode);
         [DispId(0x1f), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern bool Extend([MarshalAs(UnmanagedType.BStr)] string UnlockCode);

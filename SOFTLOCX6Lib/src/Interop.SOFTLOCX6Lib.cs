@@ -6,10 +6,10 @@ namespace SOFTLOCX6Lib
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Dispatch-only interface (InterfaceType 2), so every call goes through IDispatch by DispId.
-    /// The DispIds, not the member order or names, must match the control.
+    /// Dispatch-only interface (InterfaceIsIDispatch), so every call goes through IDispatch by
+    /// DispId. The DispIds, not the member order or names, must match the control.
     /// </summary>
-    [ComImport, InterfaceType((short) 2), Guid("424E2B89-8F65-4B3D-9AD3-54D49D5EA41A"), TypeLibType((short) 0x1010)]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("424E2B89-8F65-4B3D-9AD3-54D49D5EA41A"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
     public interface _DSoftlocx6
     {
         /// <summary>
@@ -20,7 +20,7 @@ namespace SOFTLOCX6Lib
         void License();
         [DispId(0x1d), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void NetworkLic();
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(30)]
+        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x1e)]
         bool Register([MarshalAs(UnmanagedType.BStr)] string UnlockCode);
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x1f)]
         bool Extend([MarshalAs(UnmanagedType.BStr)] string UnlockCode);
@@ -49,7 +49,7 @@ namespace SOFTLOCX6Lib
     /// Outgoing event interface, also dispatch-only. The control calls these members by DispId on
     /// whatever sink is connected.
     /// </summary>
-    [ComImport, TypeLibType((short) 0x1000), InterfaceType((short) 2), Guid("E4352B32-799A-4772-8363-F043085A8546")]
+    [ComImport, TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("E4352B32-799A-4772-8363-F043085A8546")]
     public interface _DSoftlocx6Events
     {
         /// <summary>
