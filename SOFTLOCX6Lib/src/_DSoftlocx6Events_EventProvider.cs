@@ -22,12 +22,9 @@ namespace SOFTLOCX6Lib
         /// </summary>
         private void Init()
         {
-            UCOMIConnectionPoint ra;
-            // The connection point is identified by the event interface's GUID, given here as raw
-            // bytes.
-            Guid gUID = new Guid(new byte[] { 50, 0x2b, 0x35, 0xe4, 0x9a, 0x79, 0x72, 0x47, 0x83, 0x63, 240, 0x43, 8, 90, 0x85, 70 });
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out ra);
-            this.m_ConnectionPoint = (UCOMIConnectionPoint) ra;
+            // The connection point is identified by the event interface's GUID.
+            Guid guid = typeof(_DSoftlocx6Events).GUID;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out this.m_ConnectionPoint);
             // Each Init starts a new helper list, so no cookies from an earlier connection point
             // carry over.
             this.m_aEventSinkHelpers = new ArrayList();
