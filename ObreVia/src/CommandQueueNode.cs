@@ -10,11 +10,11 @@ namespace ObreVia
 	internal class CommandQueueNode
 	{
 		private string type;				// the type of file to transfer
-		private FtpCmd mCommand;			// stores command to be executed
+		private FtpCmd command;			// stores command to be executed
 		private string localPath;			// path to file on the local filesystem
 		private string parameter;			// stores parameter of command (remote path/file for server)
-		private long lclfp;
-		private long rmtfp;
+		private long localFilesize;
+		private long remoteFilesize;
 		private string remoteDirectory;
 
 		// Constructor
@@ -29,21 +29,21 @@ namespace ObreVia
 			if (txType != "A")
 				type = "I";
 
-			lclfp = lclFs;
-			rmtfp = remoteFs;
-			mCommand = cmd;
+			localFilesize = lclFs;
+			remoteFilesize = remoteFs;
+			command = cmd;
 			parameter = param;
 			remoteDirectory = cwd;
 			localPath = lclPth;
 		}
 
 		// accessors
-		internal FtpCmd Command{ get { return mCommand; } }								// return commmand ID
+		internal FtpCmd Command{ get { return command; } }								// return commmand ID
 		internal string	Parameter{ get { return parameter; } }							// return parameter of command
 		internal string RemoteDirectory { get { return remoteDirectory; } }
 		internal string LocalPath { get { return localPath; } }
-		internal long RemoteFilesize { get { return rmtfp; } }
-		internal long LocalFilesize { get { return lclfp; } }
+		internal long RemoteFilesize { get { return remoteFilesize; } }
+		internal long LocalFilesize { get { return localFilesize; } }
 		internal string Type { get { return type; } }
 	}
 }

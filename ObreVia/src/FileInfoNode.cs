@@ -28,10 +28,10 @@ namespace ObreVia
 
 		internal bool Parse()
 		{
-			string[] fourth = list.Split(new char[] { Convert.ToChar(" ") }, StringSplitOptions.RemoveEmptyEntries);
+			string[] columns = list.Split(new char[] { Convert.ToChar(" ") }, StringSplitOptions.RemoveEmptyEntries);
 
 			// if there are 9 or more columns lets break them up
-			if (fourth.Length >= 9)
+			if (columns.Length >= 9)
 			{
 				string[] theParse = new string[9];
 				// grab the first eight nodes
@@ -134,7 +134,7 @@ namespace ObreVia
 				date = sb.ToString();
 
 				return true;
-			} // ends if (fourth.Length)
+			} // ends if (columns.Length)
 			else
 				return false;
 		} // ends method Parse()

@@ -11,7 +11,7 @@ namespace ObreVia
 		/// Connects to the server, reads its greeting and logs in.
 		/// </summary>
 		public MivaNorFTPTransfer(string server, int port, string user, string password) {
-			mCommandQueue = new ArrayList();
+			commandQueue = new ArrayList();
 			replyCmd = new StringBuilder();
 			dirListing = new ArrayList();
 			ctrlConn = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);

@@ -11,7 +11,7 @@ namespace ObreVia
 	public partial class MivaNorFTPTransfer
 	{
 		ArrayList dirListing;
-		ArrayList mCommandQueue;
+		ArrayList commandQueue;
 		Socket ctrlConn = null;
 		Socket dataConn = null;
 		Socket txConn = null;
@@ -72,7 +72,7 @@ namespace ObreVia
 		/// handler. The stream is closed only after that whole chain returns.
 		/// </summary>
 		private void ExecuteCommandQueue() {
-			foreach (CommandQueueNode node in mCommandQueue) {
+			foreach (CommandQueueNode node in commandQueue) {
 				currentQueueNode = node;
 				switch(node.Command) {
 					case FtpCmd.STOR:
@@ -138,7 +138,7 @@ namespace ObreVia
 								case 'o':
 									//Overwrite
 									workNode = new CommandQueueNode(FtpCmd.STOR, parameter, cwd, localPath, nfo.Size, 0, "I");
-									mCommandQueue.Add(workNode);
+									commandQueue.Add(workNode);
 									return true;
 								case 'r':
 									//Resume
@@ -148,14 +148,14 @@ namespace ObreVia
 										break;
 									}
 									workNode = new CommandQueueNode(FtpCmd.APPE, parameter, cwd, localPath, nfo.Size, info.Length, "I");
-									mCommandQueue.Add(workNode);
+									commandQueue.Add(workNode);
 									return true;
 							}
 						}
 					}
 					//File does not exist
 					workNode = new CommandQueueNode(FtpCmd.STOR, parameter, cwd, localPath, 0, info.Length, "I");
-					mCommandQueue.Add(workNode);
+					commandQueue.Add(workNode);
 					return true;
 					#endregion
 				case QueueCmd.GetFile:
@@ -178,7 +178,7 @@ namespace ObreVia
 								case 'o':
 									//Overwrite
 									workNode = new CommandQueueNode(FtpCmd.RETR, parameter, cwd, localPath, nfo.Size, 0, "I");
-									mCommandQueue.Add(workNode);
+									commandQueue.Add(workNode);
 									return true;
 								case 'r':
 									//Resume
@@ -188,7 +188,7 @@ namespace ObreVia
 										break;
 									}
 									workNode = new CommandQueueNode(FtpCmd.REST, parameter, cwd, localPath, nfo.Size, info.Length, "I");
-									mCommandQueue.Add(workNode);
+									commandQueue.Add(workNode);
 									return true;
 							}
 						}
@@ -196,7 +196,7 @@ namespace ObreVia
 					//local file does not exist.
 					//must grab whole thing
 					workNode = new CommandQueueNode(FtpCmd.RETR, parameter, cwd, localPath, nfo.Size, 0, "I");
-					mCommandQueue.Add(workNode);
+					commandQueue.Add(workNode);
 					return true;
 				default:
 					return false;
@@ -204,26 +204,26 @@ namespace ObreVia
 		}
 		private void ViewCommandQueue() {
 			int count = 0;
-			foreach (object obj in mCommandQueue) {
+			foreach (object obj in commandQueue) {
 				CommandQueueNode node = (CommandQueueNode)obj;
 				Console.WriteLine("{0}\t{1}\t{2}\t{3}", count, node.Command, node.Parameter, node.LocalPath);
 				count++;
 			}
 		}
 		private void DequeueCommand(int index) {
-			if (index < 0 || index >= mCommandQueue.Count) return;
-			mCommandQueue.RemoveAt(index);
+			if (index < 0 || index >= commandQueue.Count) return;
+			commandQueue.RemoveAt(index);
 		}
 		private bool SwapCommand(int swapA, int withB) {
-			if ( swapA < 0 || swapA >= mCommandQueue.Count) return false;
-			if ( withB < 0 || withB >= mCommandQueue.Count) return false;
-			CommandQueueNode tempNode = (CommandQueueNode)mCommandQueue[swapA];
-			mCommandQueue[swapA] = (CommandQueueNode)mCommandQueue[withB];
-			mCommandQueue[withB] = tempNode;
+			if ( swapA < 0 || swapA >= commandQueue.Count) return false;
+			if ( withB < 0 || withB >= commandQueue.Count) return false;
+			CommandQueueNode tempNode = (CommandQueueNode)commandQueue[swapA];
+			commandQueue[swapA] = (CommandQueueNode)commandQueue[withB];
+			commandQueue[withB] = tempNode;
 			return true;
 		}
 		private void ClearCommandQueue() {
-			mCommandQueue.Clear();
+			commandQueue.Clear();
 		}
 		#endregion
 		#region FTP CMD BUILDER
