@@ -23,13 +23,10 @@ namespace ObreVia
 			Conts.Length = 0;
 			StreamReader sr = new StreamReader(filename);
 			sr.BaseStream.Seek(0, SeekOrigin.Begin);
-			StringBuilder line = null; 
 			while(sr.Peek() > -1)
 			{
-				line = new StringBuilder();
-				line.Append(sr.ReadLine());
-				line.Append("\n");
-				Conts.Append(line.ToString());
+				Conts.Append(sr.ReadLine());
+				Conts.Append("\n");
 			}
 			sr.Close();
 			return Conts.ToString();
@@ -44,14 +41,10 @@ namespace ObreVia
 			// is closed afterwards.
 			sr.BaseStream.Seek(0, SeekOrigin.Begin);			
 			sr.DiscardBufferedData();
-			StringBuilder line = null; 
-			
 			while(sr.Peek() > -1)
 			{
-				line = new StringBuilder();
-				line.Append(sr.ReadLine());
-				line.Append("\n");
-				Conts.Append(line.ToString());
+				Conts.Append(sr.ReadLine());
+				Conts.Append("\n");
 			}
 
 			sr.Close();
@@ -78,14 +71,10 @@ public string GetContentFromStream(Stream fileStream)
 		// Rewinds to the start; the stream must be seekable, and closing the reader closes the
 		// caller's stream.
 		sr.BaseStream.Seek(0, SeekOrigin.Begin);			
-		StringBuilder line = null; 
-			
 		while(sr.Peek() > -1)
 		{
-			line = new StringBuilder();
-			line.Append(sr.ReadLine());
-			line.Append("\n");
-			Conts.Append(line.ToString());
+			Conts.Append(sr.ReadLine());
+			Conts.Append("\n");
 		}
 
 		sr.Close();
@@ -249,9 +238,8 @@ public string GetContentFromStream(Stream fileStream)
 		/// </summary>
 		public void FormatXMLDOM(XmlNode pNode, int Level, bool lastElem, ref StringWriter strFormatedXML)
 		{
-			string nodeName = "";
+			string nodeName = pNode.Name;
 			char xmlWhiteSpaceChar = '\t';
-			nodeName = pNode.Name;
 			XmlNodeType nType = pNode.NodeType ; 
 			StringBuilder sbTabs = new StringBuilder();
 			switch (nType)
@@ -280,8 +268,7 @@ public string GetContentFromStream(Stream fileStream)
 						foreach (XmlAttribute xmlAttrs in pNode.Attributes) 
 						{
 							sbAttr.Append(" ");
-							string theValue = xmlAttrs.OuterXml ;
-							sbAttr.Append(theValue) ;
+							sbAttr.Append(xmlAttrs.OuterXml);
 						}
 
 						sbTabs.Append(sbAttr.ToString());
@@ -365,15 +352,13 @@ public string GetContentFromStream(Stream fileStream)
 					break;
 			}
 			XmlNode xmlChldNode = pNode.FirstChild;
-			XmlNode xmlNewChldNode = null;
 			while(xmlChldNode != null)
 			{
 				// Children are visited at Level + 1; after the first child lastElem is reset, so
 				// later siblings start without a leading blank line.
 				FormatXMLDOM(xmlChldNode , (Level + 1), lastElem, ref strFormatedXML);
 				lastElem = false;
-				xmlNewChldNode = xmlChldNode.NextSibling;
-				xmlChldNode = xmlNewChldNode;
+				xmlChldNode = xmlChldNode.NextSibling;
 			}
 			if (nType == XmlNodeType.Element)
 			{
