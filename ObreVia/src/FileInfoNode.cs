@@ -28,7 +28,7 @@ namespace ObreVia
 
 		internal bool Parse()
 		{
-			string[] columns = list.Split(new char[] { Convert.ToChar(" ") }, StringSplitOptions.RemoveEmptyEntries);
+			string[] columns = list.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
 			// if there are 9 or more columns lets break them up
 			if (columns.Length >= 9)
@@ -86,8 +86,7 @@ namespace ObreVia
 				} // ends if/else
 
 				filename = list;
-				StringBuilder sb = null;
-				sb = new StringBuilder();
+				StringBuilder sb = new StringBuilder();
 				sb.Append(month);
 				sb.Append(" ");
 				sb.Append(day);

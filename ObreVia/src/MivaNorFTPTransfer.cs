@@ -204,8 +204,7 @@ namespace ObreVia
 		}
 		private void ViewCommandQueue() {
 			int count = 0;
-			foreach (object obj in commandQueue) {
-				CommandQueueNode node = (CommandQueueNode)obj;
+			foreach (CommandQueueNode node in commandQueue) {
 				Console.WriteLine("{0}\t{1}\t{2}\t{3}", count, node.Command, node.Parameter, node.LocalPath);
 				count++;
 			}
@@ -218,7 +217,7 @@ namespace ObreVia
 			if ( swapA < 0 || swapA >= commandQueue.Count) return false;
 			if ( withB < 0 || withB >= commandQueue.Count) return false;
 			CommandQueueNode tempNode = (CommandQueueNode)commandQueue[swapA];
-			commandQueue[swapA] = (CommandQueueNode)commandQueue[withB];
+			commandQueue[swapA] = commandQueue[withB];
 			commandQueue[withB] = tempNode;
 			return true;
 		}
@@ -647,35 +646,24 @@ namespace ObreVia
 		}
 		private string DataCtrlRecvList() {
 			StringBuilder rDir = new StringBuilder();
-			float totalRx = 0f;
 			byte[] rDat = new byte[recvBufferSize];
-			DateTime start = DateTime.Now;
 			// Reads until the server closes the data connection; Receive returning 0 marks the end
 			// of the listing.
 			int rAmt = txConn.Receive(rDat, 0, recvBufferSize, 0);
 			while (rAmt > 0) {
-				totalRx += rAmt;
 				rDir.Append(Encoding.ASCII.GetString(rDat, 0, rAmt));
 				rDat = new byte[recvBufferSize];
 				rAmt = txConn.Receive(rDat, 0, recvBufferSize, 0);
 			}
-			DateTime end = DateTime.Now;
-			TimeSpan ts = end.Subtract(start);
-			totalRx /= 1000.0f;
-			float timeSec = (float)((ts.Milliseconds)/ 1000.0);
-			timeSec += 0.01f;
 			return rDir.ToString();
 		}
 		private void DataCtrlRecvAscii() {
 			StringBuilder rDat = new StringBuilder();
-			float totalRx = 0f;
 			StreamWriter writer = new StreamWriter(ioStream);
 			byte[] rRaw = new byte[recvBufferSize];
-			DateTime start = DateTime.Now;
 			int rAmt = 1;
 			while (rAmt > 0) {
 				rAmt = txConn.Receive(rRaw, 0, recvBufferSize, 0);
-				totalRx += rAmt;
 				rDat.Append(Encoding.ASCII.GetString(rRaw, 0, rAmt));
 				// Buffered text is written in chunks of at least ioBufferSize characters; the
 				// remainder is written after the loop.
@@ -687,11 +675,6 @@ namespace ObreVia
 			}
 			//write out whats left
 			writer.Write(rDat.ToString());
-			DateTime end = DateTime.Now;
-			TimeSpan ts = end.Subtract(start);
-			totalRx /= 1000.0f;
-			float timeSec = (float)((ts.Milliseconds)/ 1000.0);
-			timeSec += 0.01f;
 		}
 		//Copys some data from one array to a new array
 		internal static byte[] TrimByteArray(byte[] array, int newLength) {
@@ -727,14 +710,11 @@ namespace ObreVia
 			return rtn;
 		}
 		private void DataCtrlRecvBin() {
-			float totalRx = 0f;
 			byte[] buffer = new byte[0];
 			byte[] recv = new byte[recvBufferSize];
-			DateTime start = DateTime.Now;
 			int amt = 1;
 			while (amt > 0) {
 				amt = txConn.Receive(recv, 0, recv.Length, 0);
-				totalRx += amt;
 				// Cuts the receive buffer to the bytes actually read, so the final 0-byte read
 				// adds nothing.
 				recv = TrimByteArray(recv, amt);
@@ -745,8 +725,6 @@ namespace ObreVia
 				}
 				recv = new byte[recvBufferSize]; //empty array
 			}
-			DateTime end = DateTime.Now;
-			TimeSpan ts = end.Subtract(start);
 			// Writes the last partial block of fewer than ioBufferSize bytes before the file is
 			// closed.
 			ioStream.Write(buffer, 0, buffer.Length); //write remaining bytes
@@ -754,17 +732,12 @@ namespace ObreVia
 			ioStream.Close();
 			txConn.Shutdown(SocketShutdown.Both);
 			txConn.Close();
-			totalRx /= 1000.0f;
-			float timeSec = (float)((ts.Milliseconds)/ 1000.0);
-			timeSec += 0.01f;
 		}
 
 		private void DataCtrlSendBin() {
-			float tx = 0f;
 			int amt = 0;
 			int rd = 0;
 			byte[] hunk = new byte[ioBufferSize];
-			DateTime start = DateTime.Now;
 			//send file in blocks equal to the io buffer size
 			while (ioStream.Position < ioStream.Length) {
 				hunk = new byte[ioBufferSize];
@@ -779,19 +752,13 @@ namespace ObreVia
 						amt = txConn.Send(hunk, 0, hunk.Length, 0);
 					}
 					hunk = TrimFrontByteArray(hunk, amt);
-					tx += amt;
 				}
 			}
-			DateTime end = DateTime.Now;
 			// Shutting down the send side signals end of file to the server, which then sends its
 			// completion reply.
 			txConn.Shutdown(SocketShutdown.Send);
 			txConn.Close();
 			ioStream.Close();
-			TimeSpan ts = end.Subtract(start);
-			tx /= 1000.0f;
-			float timeSec = (float)((ts.Milliseconds)/ 1000.0);
-			timeSec += 0.01f;
 		}
 
 		/// <summary>
@@ -1450,7 +1417,6 @@ namespace ObreVia
 			while (total < data.Length) {
 				total += ctrlConn.Send(data, total, data.Length - total, 0);
 			}
-			string tmp = Encoding.ASCII.GetString(data);
 		}
 		/// <summary>
 		/// A command with an empty parameter is sent bare, e.g. "PWD\r\n"; otherwise as "CWD
