@@ -632,7 +632,7 @@ namespace ObreVia
 			// Receive returns 0 when the peer has closed; no CRLF can arrive then, so that throws.
 			while (index < 0) {
 				rawMsg = new byte[recvBufferSize];
-				msgSize = ctrlConn.Receive(rawMsg, 0, recvBufferSize, 0);
+				msgSize = ctrlConn.Receive(rawMsg, 0, recvBufferSize, SocketFlags.None);
 				if (msgSize == 0) throw new SocketException((int)SocketError.ConnectionReset);
 				msg = Encoding.ASCII.GetString(rawMsg, 0, msgSize);
 				replyCmd.Append(msg);
@@ -649,11 +649,11 @@ namespace ObreVia
 			byte[] rDat = new byte[recvBufferSize];
 			// Reads until the server closes the data connection; Receive returning 0 marks the end
 			// of the listing.
-			int rAmt = txConn.Receive(rDat, 0, recvBufferSize, 0);
+			int rAmt = txConn.Receive(rDat, 0, recvBufferSize, SocketFlags.None);
 			while (rAmt > 0) {
 				rDir.Append(Encoding.ASCII.GetString(rDat, 0, rAmt));
 				rDat = new byte[recvBufferSize];
-				rAmt = txConn.Receive(rDat, 0, recvBufferSize, 0);
+				rAmt = txConn.Receive(rDat, 0, recvBufferSize, SocketFlags.None);
 			}
 			return rDir.ToString();
 		}
@@ -663,7 +663,7 @@ namespace ObreVia
 			byte[] rRaw = new byte[recvBufferSize];
 			int rAmt = 1;
 			while (rAmt > 0) {
-				rAmt = txConn.Receive(rRaw, 0, recvBufferSize, 0);
+				rAmt = txConn.Receive(rRaw, 0, recvBufferSize, SocketFlags.None);
 				rDat.Append(Encoding.ASCII.GetString(rRaw, 0, rAmt));
 				// Buffered text is written in chunks of at least ioBufferSize characters; the
 				// remainder is written after the loop.
@@ -714,7 +714,7 @@ namespace ObreVia
 			byte[] recv = new byte[recvBufferSize];
 			int amt = 1;
 			while (amt > 0) {
-				amt = txConn.Receive(recv, 0, recv.Length, 0);
+				amt = txConn.Receive(recv, 0, recv.Length, SocketFlags.None);
 				// Cuts the receive buffer to the bytes actually read, so the final 0-byte read
 				// adds nothing.
 				recv = TrimByteArray(recv, amt);
@@ -747,9 +747,9 @@ namespace ObreVia
 				}
 				while (hunk.Length > 0) {
 					if (hunk.Length > sendBufferSize) {
-						amt = txConn.Send(hunk, 0, sendBufferSize, 0);
+						amt = txConn.Send(hunk, 0, sendBufferSize, SocketFlags.None);
 					} else {
-						amt = txConn.Send(hunk, 0, hunk.Length, 0);
+						amt = txConn.Send(hunk, 0, hunk.Length, SocketFlags.None);
 					}
 					hunk = TrimFrontByteArray(hunk, amt);
 				}
@@ -1413,9 +1413,9 @@ namespace ObreVia
 		/// Loops until every byte is sent, since one Send may accept only part of the buffer.
 		/// </summary>
 		private void CmdCtrlSend(byte[] data) {
-			int total = ctrlConn.Send(data, 0, data.Length, 0);
+			int total = ctrlConn.Send(data, 0, data.Length, SocketFlags.None);
 			while (total < data.Length) {
-				total += ctrlConn.Send(data, total, data.Length - total, 0);
+				total += ctrlConn.Send(data, total, data.Length - total, SocketFlags.None);
 			}
 		}
 		/// <summary>
